@@ -1,0 +1,59 @@
+using System;
+using System.Data.SqlClient;
+using System.IO;
+
+namespace Server1WindowsSevice
+{
+	public class utilitiesFunctions
+	{
+		public utilitiesFunctions()
+		{
+		}
+		public static void addtoLog(string text)
+		{
+			// Opens and closes the file for every line so it never stays locked between writes. If
+			// DetailedLogFile is not loaded yet, this throws.
+			StreamWriter logFile = new StreamWriter(structConfig.DetailedLogFile, true);
+			try
+			{
+				logFile.WriteLine(text);
+			}
+			finally
+			{
+				logFile.Close();
+			}
+
+		}
+		public static void addtoLog(string inFileName,string inText)
+		{
+			StreamWriter logFile = new StreamWriter(inFileName, true);
+			try
+			{
+				logFile.WriteLine(inText);
+			}
+			finally
+			{
+				logFile.Close();
+			}
+
+		}
+		/// <summary>
+		/// Timer callback signature; state must be a TimerState whose timer is set.
+		/// </summary>
+		public static void KillTimer(Object state)
+		{
+			addtoLog("Timer Disposed");
+			TimerState tstate = (TimerState)state;
+			tstate.tmr.Dispose();
+			tstate.tmr = null;
+		}
+	}
+
+	public struct StructServer
+	{
+		public string serverIP;
+		public int status;
+		public string name;
+
+	}
+}
