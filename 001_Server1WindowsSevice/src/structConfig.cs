@@ -7,7 +7,8 @@ namespace Server1WindowsSevice
 	/// </summary>
 	public struct structConfig
 	{
-		public static string ConfigrationnsFile = @"C:\Server1\Settings\inf.ini";
+		// The config key first, the built-in path otherwise.
+		public static string ConfigrationnsFile = System.Configuration.ConfigurationSettings.AppSettings["Server1WindowsSevice.structConfig.ConfigrationnsFile"] ?? @"C:\Server1\Settings\inf.ini";
 
 		static IniStructure ini = new IniStructure();
 

@@ -1,0 +1,61 @@
+extern alias service;
+using System.Diagnostics;
+using System.IO;
+using service::Server1WindowsSevice;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// One set of folders and one inf.ini for the whole run, since both programs keep their settings
+/// in statics. Timings are kept short.
+/// </summary>
+static class TestEnvironment
+{
+	public static readonly string Root = Path.Combine(Path.GetTempPath(), "server1-tests-" + Process.GetCurrentProcess().Id);
+	public const int BranchPort = 18081;
+	public static readonly string BranchUrl = "http://127.0.0.1:" + BranchPort + "/WebService1/Service1.asmx";
+	static Server1WindowsService service;
+
+	public static string Folder(string name)
+	{
+		return Directory.CreateDirectory(Path.Combine(Root, name)).FullName;
+	}
+
+	public static string IniFile
+	{
+		get
+		{
+			string file = Path.Combine(Root, "inf.ini");
+			if (!File.Exists(file))
+				File.WriteAllText(file, "[Paths]\nXmlSendFolder=" + Folder("XmlSend") + "\nXmlReciveFolder=" + Folder("XmlRecive") +
+					"\nSendFaxFolder=" + Folder("SendFax") + "\nLogFilesFolder=" + Folder("Logs") + "\nFaxLogFile=" + Folder("Logs") + "/Fax.log" +
+					"\nSentFilesLogFile=" + Folder("Logs") + "/Sent.log\nDebugFile=" + Folder("Logs") + "/Debug.log\nDetailedLogFile=" + Folder("Logs") + "/Detailed.log" +
+					"\n[Configrations]\nDueTime=300\nInterval=300\nRetryTimes=3\nRegisteredDueTime=300\nRegisteredInterval=1000" +
+					"\n[Fax]\nFaxRetryTimes=1\nFaxDue=100\nFaxInterval=100" +
+					"\n[RegisteredServers]\nIP1=" + BranchUrl + "\n[RegisteredServersNames]\nServer1=Branch 1\n");
+			return file;
+		}
+	}
+
+	/// <summary>
+	/// The service as S1 builds it, on the test inf.ini.
+	/// </summary>
+	public static Server1WindowsService Service
+	{
+		get
+		{
+			if (service == null)
+			{
+				structConfig.ConfigrationnsFile = IniFile;
+				service = new Server1WindowsService();
+			}
+			return service;
+		}
+	}
+
+	public static string Log(string name)
+	{
+		string file = Path.Combine(Folder("Logs"), name);
+		return File.Exists(file) ? File.ReadAllText(file) : "";
+	}
+}
