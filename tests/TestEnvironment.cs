@@ -1,6 +1,9 @@
 extern alias service;
+using System;
+using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using service::Server1WindowsSevice;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -14,7 +17,9 @@ static class TestEnvironment
 	public static readonly string Root = Path.Combine(Path.GetTempPath(), "server1-tests-" + Process.GetCurrentProcess().Id);
 	public const int BranchPort = 18081;
 	public static readonly string BranchUrl = "http://127.0.0.1:" + BranchPort + "/WebService1/Service1.asmx";
+	public const string CallCenter = "workstation id=WORKSTATION1;packet size=4096;user id=sa;data source=dbserver.example;persist security info=False;initial catalog=renbetecCallCenter";
 	static Server1WindowsService service;
+	static Stubs.SqlServer sqlServer;
 
 	public static string Folder(string name)
 	{
@@ -57,5 +62,32 @@ static class TestEnvironment
 	{
 		string file = Path.Combine(Folder("Logs"), name);
 		return File.Exists(file) ? File.ReadAllText(file) : "";
+	}
+
+	/// <summary>
+	/// Runs one statement through the SQL stand-in, started on first use (xunit's console runner
+	/// starts in the test assembly's folder); gives the first value of a query.
+	/// </summary>
+	public static object Sql(string connectionString, string sql)
+	{
+		if (sqlServer == null)
+		{
+			sqlServer = new Stubs.SqlServer(Folder("Databases"), 1433, "../../../../001_Server1WindowsSevice/Database/renbetecCallCenter.sql",
+				"../../../../002_winServiceAndWindowsInterface/Database/Server1Notifications.sql");
+			sqlServer.Start();
+		}
+		using (SqlConnection connection = new SqlConnection(connectionString))
+		{
+			connection.Open();
+			return new SqlCommand(sql, connection).ExecuteScalar();
+		}
+	}
+
+	public static bool WaitFor(Func<bool> condition, int seconds = 10)
+	{
+		for (DateTime end = DateTime.Now.AddSeconds(seconds); !condition(); Thread.Sleep(100))
+			if (DateTime.Now > end)
+				return false;
+		return true;
 	}
 }

@@ -1,0 +1,61 @@
+extern alias service;
+using System.IO;
+using Xunit;
+
+/// <summary>
+/// S5: branch replies written into the receive folder reach the database through the service's
+/// receive watcher.
+/// </summary>
+public class ReplyTests
+{
+	static object Sql(string sql)
+	{
+		return TestEnvironment.Sql(TestEnvironment.CallCenter, sql);
+	}
+
+	static void Reply(string name, int functionId, int orderId, int billNo)
+	{
+		Assert.NotNull(TestEnvironment.Service);
+		File.WriteAllText(Path.Combine(TestEnvironment.Folder("XmlRecive"), name), "<receivedOrder><functionId>" + functionId +
+			"</functionId><receivedOrderId>" + orderId + "</receivedOrderId><receivedbillNo>" + billNo + "</receivedbillNo></receivedOrder>");
+	}
+
+	[Fact]
+	public void BillThenDoneUpdateOrderCustomerAndStatus()
+	{
+		Sql("insert into customers values (10, 'old', 4)");
+		Sql("insert into calls values (20, 10)");
+		Sql("insert into orders (orderId, callId, orderText) values (30, 20, 'two pizzas bolo7onsh internal note')");
+
+		Reply("bill30.xml", 1, 30, 555);
+		Assert.True(TestEnvironment.WaitFor(() => 555.Equals(Sql("select rmBillId from orders where orderId = 30"))));
+
+		Reply("done30.xml", 2, 30, 555);
+		Assert.True(TestEnvironment.WaitFor(() => Sql("select count(*) from orderStatus where orderId = 30 and orderStatus = 4").ToString() == "1"));
+		Assert.Equal(1, Sql("select rmStatus from orders where orderId = 30"));
+		Assert.Equal("two pizzas ", Sql("select customerLastOrder from customers where customerId = 10"));
+		Assert.Equal(5, Sql("select customerOrdersCount from customers where customerId = 10"));
+		Assert.Equal("two pizzas ", Sql("select orderText from orderStatus where orderId = 30"));
+	}
+
+	[Fact]
+	public void DoneWithAnotherBillLeavesTheOrder()
+	{
+		Sql("insert into customers values (11, '', 0)");
+		Sql("insert into calls values (21, 11)");
+		Sql("insert into orders (orderId, callId, orderText, rmBillId) values (31, 21, 'soup', 600)");
+
+		Reply("done31.xml", 2, 31, 601);
+		Assert.True(TestEnvironment.WaitFor(() => Sql("select count(*) from orderStatus where orderId = 31").ToString() == "1"));
+		Assert.Equal(0, Sql("select rmStatus from orders where orderId = 31"));
+		Assert.Equal(600, Sql("select rmBillId from orders where orderId = 31"));
+	}
+
+	[Fact]
+	public void MalformedReplyIsOnlyLogged()
+	{
+		Assert.NotNull(TestEnvironment.Service);
+		File.WriteAllText(Path.Combine(TestEnvironment.Folder("XmlRecive"), "bad.xml"), "<receivedOrder><functionId>x</functionId></receivedOrder>");
+		Assert.True(TestEnvironment.WaitFor(() => TestEnvironment.Log("Detailed.log").Contains("(recivedXML) read exception")));
+	}
+}
