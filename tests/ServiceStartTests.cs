@@ -9,7 +9,7 @@ public class ServiceStartTests
 	{
 		Assert.NotNull(TestEnvironment.Service);
 		Assert.Equal(TestEnvironment.Folder("XmlSend"), structConfig.XmlSendFolder);
-		Assert.Equal(300, structConfig.Interval);
+		Assert.Equal(1000, structConfig.Interval);
 		Assert.Equal(1, structConfig.FaxRetryTimes);
 		Assert.Contains(TestEnvironment.BranchUrl, structConfig.registeredServersIPs.ToArray());
 		Assert.Contains("Branch 1", structConfig.registeredServersNames.ToArray());

@@ -35,7 +35,7 @@ static class TestEnvironment
 				File.WriteAllText(file, "[Paths]\nXmlSendFolder=" + Folder("XmlSend") + "\nXmlReciveFolder=" + Folder("XmlRecive") +
 					"\nSendFaxFolder=" + Folder("SendFax") + "\nLogFilesFolder=" + Folder("Logs") + "\nFaxLogFile=" + Folder("Logs") + "/Fax.log" +
 					"\nSentFilesLogFile=" + Folder("Logs") + "/Sent.log\nDebugFile=" + Folder("Logs") + "/Debug.log\nDetailedLogFile=" + Folder("Logs") + "/Detailed.log" +
-					"\n[Configrations]\nDueTime=300\nInterval=300\nRetryTimes=3\nRegisteredDueTime=300\nRegisteredInterval=1000" +
+					"\n[Configrations]\nDueTime=300\nInterval=1000\nRetryTimes=3\nRegisteredDueTime=300\nRegisteredInterval=1000" +
 					"\n[Fax]\nFaxRetryTimes=1\nFaxDue=100\nFaxInterval=100" +
 					"\n[RegisteredServers]\nIP1=" + BranchUrl + "\n[RegisteredServersNames]\nServer1=Branch 1\n");
 			return file;
@@ -60,8 +60,19 @@ static class TestEnvironment
 
 	public static string Log(string name)
 	{
-		string file = Path.Combine(Folder("Logs"), name);
-		return File.Exists(file) ? File.ReadAllText(file) : "";
+		return Read(Path.Combine(Folder("Logs"), name));
+	}
+
+	/// <summary>
+	/// Reads a file that the programs may be writing: a reader that does not share writing would
+	/// make their next write fail.
+	/// </summary>
+	public static string Read(string file)
+	{
+		if (!File.Exists(file))
+			return "";
+		using (StreamReader reader = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+			return reader.ReadToEnd();
 	}
 
 	/// <summary>
@@ -81,6 +92,16 @@ static class TestEnvironment
 			connection.Open();
 			return new SqlCommand(sql, connection).ExecuteScalar();
 		}
+	}
+
+	/// <summary>
+	/// A branch stand-in at BranchUrl, recording into orders.log.
+	/// </summary>
+	public static Stubs.BranchServer StartBranch()
+	{
+		Stubs.BranchServer branch = new Stubs.BranchServer(BranchPort, Path.Combine(Root, "orders.log"));
+		branch.Start();
+		return branch;
 	}
 
 	public static bool WaitFor(Func<bool> condition, int seconds = 10)

@@ -92,9 +92,11 @@ namespace Server1WindowsSevice
 						XMLData tmpXML = new XMLData();
 						tmpXML.fileName = Path.GetFileName(directoryfiles[k]);
 						utilitiesFunctions.addtoLog(" tmpXML.FileName = " + tmpXML.fileName);
-						// A send that returns "false" is queued for retry; any other result leaves
-						// the file where it is.
-						if (sendXMLData(tmpXML.fileName).Data == "false")
+						// A send that returns "false" is queued for retry under its server; any
+						// other result leaves the file where it is.
+						XMLData sent = sendXMLData(tmpXML.fileName);
+						tmpXML.server = sent.server;
+						if (sent.Data == "false")
 							ToReTry(tmpXML);
 					}
 			}
@@ -203,7 +205,9 @@ namespace Server1WindowsSevice
 			utilitiesFunctions.addtoLog("new file received line 111 : received file " + e.FullPath);
 			XMLData tmpXML = new XMLData();
 			tmpXML.fileName = e.Name;
-			tmpXML.Data = sendXMLData(e.Name).Data;
+			XMLData sent = sendXMLData(e.Name);
+			tmpXML.Data = sent.Data;
+			tmpXML.server = sent.server;
 			if (tmpXML.Data == "false")
 				ToReTry(tmpXML);
 		}

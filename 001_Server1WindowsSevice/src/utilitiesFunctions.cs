@@ -9,33 +9,40 @@ namespace Server1WindowsSevice
 		public utilitiesFunctions()
 		{
 		}
+		// Watcher and timer threads log at once, and a second open of a log file fails while the
+		// first is open, so one line is written at a time.
+		static object logLock = new object();
 		public static void addtoLog(string text)
 		{
 			// Opens and closes the file for every line so it never stays locked between writes. If
 			// DetailedLogFile is not loaded yet, this throws.
-			StreamWriter logFile = new StreamWriter(structConfig.DetailedLogFile, true);
-			try
+			lock (logLock)
 			{
-				logFile.WriteLine(text);
+				StreamWriter logFile = new StreamWriter(structConfig.DetailedLogFile, true);
+				try
+				{
+					logFile.WriteLine(text);
+				}
+				finally
+				{
+					logFile.Close();
+				}
 			}
-			finally
-			{
-				logFile.Close();
-			}
-
 		}
 		public static void addtoLog(string inFileName,string inText)
 		{
-			StreamWriter logFile = new StreamWriter(inFileName, true);
-			try
+			lock (logLock)
 			{
-				logFile.WriteLine(inText);
+				StreamWriter logFile = new StreamWriter(inFileName, true);
+				try
+				{
+					logFile.WriteLine(inText);
+				}
+				finally
+				{
+					logFile.Close();
+				}
 			}
-			finally
-			{
-				logFile.Close();
-			}
-
 		}
 		/// <summary>
 		/// Timer callback signature; state must be a TimerState whose timer is set.
