@@ -38,6 +38,16 @@ namespace winServiceAndWindowsInterface
 			WebService,
 			UnSpacified
 		}
+		/// <summary>
+		/// Where a notification comes from, numbered from 1 like Typeenum: a received file is 3.
+		/// </summary>
+		public enum SourceEnum
+		{
+			ManualNotify=1,
+			SQLMon,
+			FileMon,
+			ServerMon
+		}
 		public bool Seen;
 		public bool ShowForm;
 		public bool AddtoDatabase;

@@ -39,6 +39,9 @@ namespace winServiceAndWindowsInterface
                         // database entry.
                         notifyFileWatcher.NotifyFilter = NotifyFilters.Size; 
                         notifyFileWatcher.Changed += new FileSystemEventHandler(notifyFileWatcher_Changed); 
+                        // The popup is a form, so the events are handed to the thread of frm,
+                        // whose handle Main makes.
+                        notifyFileWatcher.SynchronizingObject = frm;
                  
                    StructDisplayInfo fn=new StructDisplayInfo();
                    fn.initilize(); 
@@ -213,7 +216,7 @@ namespace winServiceAndWindowsInterface
 
 		static void notifyFileWatcher_Changed(object sender, FileSystemEventArgs e)
 		{
-									// This runs on a thread-pool thread, not on the UI thread.
+									// This runs on the UI thread, through the watcher's SynchronizingObject.
 									Notify(e.FullPath);
 		}
 

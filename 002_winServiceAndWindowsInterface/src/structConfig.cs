@@ -5,8 +5,9 @@ namespace winServiceAndWindowsInterface
     /// </summary>
     public struct structConfig
     {
-        public static string ConfigrationsFile = "C:\\Server1\\Settings\\inf.ini";
-        public static string MonitorConfigrationsFile = "C:\\Server1\\Settings\\MonitorConfigrations.ini";
+        // The config key first, the built-in path otherwise.
+        public static string ConfigrationsFile = System.Configuration.ConfigurationSettings.AppSettings["winServiceAndWindowsInterface.structConfig.ConfigrationsFile"] ?? "C:\\Server1\\Settings\\inf.ini";
+        public static string MonitorConfigrationsFile = System.Configuration.ConfigurationSettings.AppSettings["winServiceAndWindowsInterface.structConfig.MonitorConfigrationsFile"] ?? "C:\\Server1\\Settings\\MonitorConfigrations.ini";
         public static IniStructure ini = new IniStructure();
         public static IniStructure iniInterface = new IniStructure();
         public static string XmlSendFolder;
