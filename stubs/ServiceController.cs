@@ -1,11 +1,11 @@
 // Stand-in for the Windows service manager's ServiceController, since Mono's only throws on Linux: it
-// starts, stops and reads a service as mono-service runs it. The program's config names, for each
-// service, its lock file ("NAME.LockFile") and its program ("NAME.Exe"); the service is Running while
-// the process whose pid is in the lock file lives.
+// starts, stops and reads a service as mono-service runs it. The appSettings of the program's config
+// file name, for each service, its lock file ("NAME.LockFile") and its program ("NAME.Exe"); the
+// service is Running while the process whose pid is in the lock file lives.
 using System;
-using System.Configuration;
 using System.Diagnostics;
 using System.IO;
+using System.Xml;
 
 namespace System.ServiceProcess
 {
@@ -22,8 +22,22 @@ namespace System.ServiceProcess
 
 		public ServiceController(string name)
 		{
-			lockFile = ConfigurationManager.AppSettings[name + ".LockFile"];
-			exe = ConfigurationManager.AppSettings[name + ".Exe"];
+			lockFile = Setting(name + ".LockFile");
+			exe = Setting(name + ".Exe");
+		}
+
+		/// <summary>
+		/// Read from the file itself: Mono's ConfigurationManager can miss appSettings while other
+		/// threads read their own sections.
+		/// </summary>
+		static string Setting(string key)
+		{
+			XmlDocument config = new XmlDocument();
+			config.Load(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile);
+			foreach (XmlElement setting in config.SelectNodes("/configuration/appSettings/add"))
+				if (setting.GetAttribute("key") == key)
+					return setting.GetAttribute("value");
+			return null;
 		}
 
 		public ServiceControllerStatus Status

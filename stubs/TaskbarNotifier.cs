@@ -52,6 +52,7 @@ namespace CustomUIControls
 		{
 			this.title = title;
 			this.content = content;
+			Text = title;
 			this.timeToStay = timeToStay;
 			this.timeToHide = timeToHide;
 			hiding = false;

@@ -1,7 +1,5 @@
-extern alias service;
 using System.IO;
 using Xunit;
-using IniStructure = service::IniStructure;
 
 public class IniStructureTests
 {

@@ -12,7 +12,7 @@ using service::Server1WindowsSevice;
 /// </summary>
 public class OrderTests
 {
-	static string Order(int id)
+	public static string Order(int id)
 	{
 		return "<receivedOrder><customerInfo>Ali, 12 Nile St</customerInfo><customerType>1</customerType><orderType>delivery</orderType>" +
 			"<incomingDate>2026-12-13</incomingDate><incomingTime>14:00</incomingTime><orderInfo>2 pizzas</orderInfo><sqlOrderId>" + id +
@@ -83,17 +83,18 @@ public class OrderTests
 		Server1WindowsService service = TestEnvironment.Service;
 		File.WriteAllText(Path.Combine(TestEnvironment.Folder("SendFax"), "order104.xml"), Order(104));
 		Stubs.BranchServer branch = TestEnvironment.StartBranch();
-		MethodInfo onStart = typeof(Server1WindowsService).GetMethod("OnStart", BindingFlags.NonPublic | BindingFlags.Instance);
 		try
 		{
-			onStart.Invoke(service, new object[] { new string[0] });
+			typeof(Server1WindowsService).GetMethod("OnStart", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(service, new object[] { new string[0] });
 			Assert.True(TestEnvironment.WaitFor(() => Received(104) == 1));
 			Assert.True(File.Exists(Path.Combine(TestEnvironment.Folder("XmlSend"), "order104.xml")));
 			Assert.False(File.Exists(Path.Combine(TestEnvironment.Folder("SendFax"), "order104.xml")));
 		}
 		finally
 		{
-			typeof(Server1WindowsService).GetMethod("OnStop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(service, null);
+			// OnStop would abort the pass, which in this process would spoil later sends and logs:
+			// the pass ends by itself (the tray tests stop the service with OnStop)
+			TestEnvironment.WaitFor(() => !TestEnvironment.Private<System.Threading.Thread>(service, "m_thread").IsAlive, 30);
 			branch.Stop();
 		}
 	}

@@ -1,45 +1,71 @@
 extern alias service;
 using System;
 using System.Data.SqlClient;
-using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using service::Server1WindowsSevice;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One set of folders and one inf.ini for the whole run, since both programs keep their settings
-/// in statics. Timings are kept short.
+/// The settings and folders of one run, since both programs keep their settings in statics: the
+/// service in this process, the service that the tray program starts under mono-service (App.config
+/// names it) and the tray program each get their own inf.ini. Timings are kept
+/// short. xunit's console runner starts in the test assembly's folder.
 /// </summary>
 static class TestEnvironment
 {
-	public static readonly string Root = Path.Combine(Path.GetTempPath(), "server1-tests-" + Process.GetCurrentProcess().Id);
+	public const string Root = "/tmp/server1-tests";
 	public const int BranchPort = 18081;
 	public static readonly string BranchUrl = "http://127.0.0.1:" + BranchPort + "/WebService1/Service1.asmx";
+	public const string DownUrl = "http://127.0.0.1:18082/WebService1/Service1.asmx";
 	public const string CallCenter = "workstation id=WORKSTATION1;packet size=4096;user id=sa;data source=dbserver.example;persist security info=False;initial catalog=renbetecCallCenter";
+	public const string Notifications = "data source=127.0.0.1;initial catalog=Server1Notifications;user id=sa";
+	public static readonly Type Tray = typeof(winServiceAndWindowsInterface.utilities).Assembly.GetType("winServiceAndWindowsInterface.serviceInterface");
 	static Server1WindowsService service;
 	static Stubs.SqlServer sqlServer;
+	static Thread trayThread;
+
+	static TestEnvironment()
+	{
+		if (Directory.Exists(Root))
+			Directory.Delete(Root, true);
+		WriteInf(Root, BranchUrl);
+		WriteInf(Root + "/service", BranchUrl);
+		WriteInf(Root + "/tray", BranchUrl, DownUrl);
+		File.Copy("Server1WindowsSevice.exe", Root + "/service/Server1WindowsSevice.exe");
+		File.WriteAllText(Root + "/service/Server1WindowsSevice.exe.config", "<configuration><appSettings><add key=\"Server1WindowsSevice.structConfig.ConfigrationnsFile\" value=\"" +
+			Root + "/service/inf.ini\" /></appSettings></configuration>");
+		File.WriteAllText(Root + "/tray/MonitorConfigrations.ini", "[Paths]\nDetailsPath=" + Folder("tray/Details") + "\nprifePath=" + Folder("tray/Prife") +
+			"\nskinPath=" + Path.GetFullPath("../../../../002_winServiceAndWindowsInterface/Settings/Skin") +
+			"\n[Interface]\nCloseClickable=True\nTitleClickable=True\nContentClickable=True\nEnableSelectionRectangle=True\nKeepVisibleOnMousOver=True" +
+			"\nReShowOnMouseOver=False\nTimeToShow=100\nTimeToStay=400\nTimeToHide=100\nLastID=1\n[Configrations]\ninterfacedbConnectionString=" + Notifications + "\n");
+	}
+
+	/// <summary>
+	/// An inf.ini in the folder, with its working folders and empty log files, as the start makes them.
+	/// </summary>
+	static void WriteInf(string folder, params string[] servers)
+	{
+		string logs = Folder(folder + "/Logs");
+		foreach (string log in new[] { "Fax", "Sent", "Debug" })
+			File.WriteAllText(logs + "/" + log + ".log", "");
+		string ini = "[Paths]\nXmlSendFolder=" + Folder(folder + "/XmlSend") + "\nXmlReciveFolder=" + Folder(folder + "/XmlRecive") + "\nSendFaxFolder=" + Folder(folder + "/SendFax") +
+			"\nLogFilesFolder=" + logs + "\nFaxLogFile=" + logs + "/Fax.log\nSentFilesLogFile=" + logs + "/Sent.log\nDebugFile=" + logs + "/Debug.log\nDetailedLogFile=" + logs + "/Detailed.log" +
+			"\n[Configrations]\nDueTime=300\nInterval=1000\nRetryTimes=3\nRegisteredDueTime=300\nRegisteredInterval=2000\n[Fax]\nFaxRetryTimes=1\nFaxDue=100\nFaxInterval=100\n[RegisteredServers]";
+		for (int i = 0; i < servers.Length; i++)
+			ini += "\nIP" + (i + 1) + "=" + servers[i];
+		ini += "\n[RegisteredServersNames]";
+		for (int i = 0; i < servers.Length; i++)
+			ini += "\nServer" + (i + 1) + "=Branch " + (i + 1);
+		File.WriteAllText(folder + "/inf.ini", ini + "\n");
+	}
 
 	public static string Folder(string name)
 	{
-		return Directory.CreateDirectory(Path.Combine(Root, name)).FullName;
-	}
-
-	public static string IniFile
-	{
-		get
-		{
-			string file = Path.Combine(Root, "inf.ini");
-			if (!File.Exists(file))
-				File.WriteAllText(file, "[Paths]\nXmlSendFolder=" + Folder("XmlSend") + "\nXmlReciveFolder=" + Folder("XmlRecive") +
-					"\nSendFaxFolder=" + Folder("SendFax") + "\nLogFilesFolder=" + Folder("Logs") + "\nFaxLogFile=" + Folder("Logs") + "/Fax.log" +
-					"\nSentFilesLogFile=" + Folder("Logs") + "/Sent.log\nDebugFile=" + Folder("Logs") + "/Debug.log\nDetailedLogFile=" + Folder("Logs") + "/Detailed.log" +
-					"\n[Configrations]\nDueTime=300\nInterval=1000\nRetryTimes=3\nRegisteredDueTime=300\nRegisteredInterval=1000" +
-					"\n[Fax]\nFaxRetryTimes=1\nFaxDue=100\nFaxInterval=100" +
-					"\n[RegisteredServers]\nIP1=" + BranchUrl + "\n[RegisteredServersNames]\nServer1=Branch 1\n");
-			return file;
-		}
+		return Directory.CreateDirectory(name.StartsWith("/") ? name : Path.Combine(Root, name)).FullName;
 	}
 
 	/// <summary>
@@ -51,11 +77,58 @@ static class TestEnvironment
 		{
 			if (service == null)
 			{
-				structConfig.ConfigrationnsFile = IniFile;
+				structConfig.ConfigrationnsFile = Root + "/inf.ini";
 				service = new Server1WindowsService();
 			}
 			return service;
 		}
+	}
+
+	/// <summary>
+	/// Runs an action on the tray program's UI thread; the program is started first as its Main
+	/// starts it, with the SQL stand-in running.
+	/// </summary>
+	public static void OnTray(Action action)
+	{
+		if (trayThread == null)
+		{
+			Sql(Notifications, "select 1");
+			winServiceAndWindowsInterface.structConfig.ConfigrationsFile = Root + "/tray/inf.ini";
+			winServiceAndWindowsInterface.structConfig.MonitorConfigrationsFile = Root + "/tray/MonitorConfigrations.ini";
+			// The program's statics make its first form, which ties WinForms to that thread: they
+			// are made on the UI thread, before this thread reads them.
+			ManualResetEvent made = new ManualResetEvent(false);
+			trayThread = new Thread(() =>
+			{
+				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(Tray.TypeHandle);
+				made.Set();
+				Tray.GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+			}) { IsBackground = true };
+			trayThread.SetApartmentState(ApartmentState.STA);
+			trayThread.Start();
+			made.WaitOne();
+			WaitFor(() => TrayForm.IsHandleCreated);
+		}
+		TrayForm.Invoke(action);
+	}
+
+	public static Form TrayForm
+	{
+		get { return (Form)Tray.GetField("frm").GetValue(null); }
+	}
+
+	public static bool TrayRunning
+	{
+		get { return trayThread.IsAlive; }
+	}
+
+	/// <summary>
+	/// A private field of an object, or a static one of a type.
+	/// </summary>
+	public static T Private<T>(object owner, string name)
+	{
+		Type type = owner as Type ?? owner.GetType();
+		return (T)type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance).GetValue(owner is Type ? null : owner);
 	}
 
 	public static string Log(string name)
@@ -76,8 +149,8 @@ static class TestEnvironment
 	}
 
 	/// <summary>
-	/// Runs one statement through the SQL stand-in, started on first use (xunit's console runner
-	/// starts in the test assembly's folder); gives the first value of a query.
+	/// Runs one statement through the SQL stand-in, started on first use; gives the first value of
+	/// a query.
 	/// </summary>
 	public static object Sql(string connectionString, string sql)
 	{

@@ -64,9 +64,13 @@ namespace winServiceAndWindowsInterface
 			IniStructure ini=new IniStructure();
 			ini=IniStructure.ReadIni(structConfig.ConfigrationsFile);
 			// Keys are numbered from the count after adding, e.g. with 3 servers already listed
-			// the new keys are IP4 and Server4.
-			ini.AddValue("RegisteredServers","IP"+serversList.Count,inIP);
-			ini.AddValue("RegisteredServersNames","Server"+serversList.Count,inName);
+			// the new keys are IP4 and Server4; after a removal that number may be taken, and the
+			// next free one is used.
+			int keyNumber=serversList.Count;
+			while(ini.GetValue("RegisteredServers","IP"+keyNumber)!=null || ini.GetValue("RegisteredServersNames","Server"+keyNumber)!=null)
+				keyNumber++;
+			ini.AddValue("RegisteredServers","IP"+keyNumber,inIP);
+			ini.AddValue("RegisteredServersNames","Server"+keyNumber,inName);
 			structConfig.registeredServersNames.Add(Server.name);
 			structConfig.registeredServersIPs.Add(Server.serverIP);
 			
@@ -109,8 +113,9 @@ namespace winServiceAndWindowsInterface
 				{
 					IniStructure ini=new IniStructure();
 					ini=IniStructure.ReadIni(structConfig.ConfigrationsFile);
-					ini.DeleteValue("RegisteredServers","IP"+inIP);
-					ini.DeleteValue("RegisteredServersNames","Server"+inIP);
+					// The keys are found by position, as structConfig reads them.
+					ini.DeleteValue("RegisteredServers",ini.GetKeyName(3,i));
+					ini.DeleteValue("RegisteredServersNames",ini.GetKeyName(4,i));
 					IniStructure.WriteIni(ini,structConfig.ConfigrationsFile);
 					serversList.RemoveAt(i);
 					serversList.TrimToSize();

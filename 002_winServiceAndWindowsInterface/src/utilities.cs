@@ -116,16 +116,23 @@ namespace winServiceAndWindowsInterface
         {
             // The writer is created outside the try, so if the log file cannot be opened the
             // exception goes to the caller and nothing is logged.
-            StreamWriter logFile = new StreamWriter(structConfig.DetailedLogFile, true);
-            try
+            lock (logLock)
             {
-                logFile.WriteLine(text);
-            }
-            finally
-            {
-                logFile.Close();
+                StreamWriter logFile = new StreamWriter(structConfig.DetailedLogFile, true);
+                try
+                {
+                    logFile.WriteLine(text);
+                }
+                finally
+                {
+                    logFile.Close();
+                }
             }
         }
+
+        // The checker threads log at once, and a second open of a log file fails while the first
+        // is open, so one line is written at a time.
+        static object logLock = new object();
 
         //====================================================================================
         // Add New Event To a given Log File
@@ -134,14 +141,17 @@ namespace winServiceAndWindowsInterface
         {
             // Same as the single-argument overload but with a caller-chosen file; each call opens,
             // appends one line and closes.
-            StreamWriter logFile = new StreamWriter(inFileName, true);
-            try
+            lock (logLock)
             {
-                logFile.WriteLine(inText);
-            }
-            finally
-            {
-                logFile.Close();
+                StreamWriter logFile = new StreamWriter(inFileName, true);
+                try
+                {
+                    logFile.WriteLine(inText);
+                }
+                finally
+                {
+                    logFile.Close();
+                }
             }
         }
 
