@@ -77,6 +77,8 @@ namespace Stubs
 			byte[] body = Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>" +
 				answer + "</soap:Body></soap:Envelope>");
 			context.Response.ContentType = "text/xml; charset=utf-8";
+			// no connection is kept for the next call, which would wait on it once Stop has run
+			context.Response.KeepAlive = false;
 			context.Response.OutputStream.Write(body, 0, body.Length);
 			context.Response.Close();
 		}

@@ -13,11 +13,24 @@ public class ReplyTests
 		return TestEnvironment.Sql(TestEnvironment.CallCenter, sql);
 	}
 
+	/// <summary>
+	/// The reply, then a line end written a moment later, which raises the watcher again.
+	/// </summary>
 	static void Reply(string name, int functionId, int orderId, int billNo)
 	{
 		Assert.NotNull(TestEnvironment.Service);
-		File.WriteAllText(Path.Combine(TestEnvironment.Folder("XmlRecive"), name), "<receivedOrder><functionId>" + functionId +
-			"</functionId><receivedOrderId>" + orderId + "</receivedOrderId><receivedbillNo>" + billNo + "</receivedbillNo></receivedOrder>");
+		using (StreamWriter reply = new StreamWriter(new FileStream(Path.Combine(TestEnvironment.Folder("XmlRecive"), name), FileMode.Create, FileAccess.Write, FileShare.ReadWrite | FileShare.Delete)))
+		{
+			reply.Write("<receivedOrder><functionId>" + functionId + "</functionId><receivedOrderId>" + orderId + "</receivedOrderId><receivedbillNo>" + billNo + "</receivedbillNo></receivedOrder>");
+			reply.Flush();
+			System.Threading.Thread.Sleep(300);
+			reply.WriteLine();
+		}
+	}
+
+	static bool Applied(string name)
+	{
+		return TestEnvironment.WaitFor(() => !File.Exists(Path.Combine(TestEnvironment.Folder("XmlRecive"), name)));
 	}
 
 	[Fact]
@@ -29,9 +42,12 @@ public class ReplyTests
 
 		Reply("bill30.xml", 1, 30, 555);
 		Assert.True(TestEnvironment.WaitFor(() => 555.Equals(Sql("select rmBillId from orders where orderId = 30"))));
+		Assert.True(Applied("bill30.xml"));
 
 		Reply("done30.xml", 2, 30, 555);
-		Assert.True(TestEnvironment.WaitFor(() => Sql("select count(*) from orderStatus where orderId = 30 and orderStatus = 4").ToString() == "1"));
+		Assert.True(Applied("done30.xml"));
+		System.Threading.Thread.Sleep(500);
+		Assert.Equal("1", Sql("select count(*) from orderStatus where orderId = 30 and orderStatus = 4").ToString());
 		Assert.Equal(1, Sql("select rmStatus from orders where orderId = 30"));
 		Assert.Equal("two pizzas ", Sql("select customerLastOrder from customers where customerId = 10"));
 		Assert.Equal(5, Sql("select customerOrdersCount from customers where customerId = 10"));
@@ -46,9 +62,11 @@ public class ReplyTests
 		Sql("insert into orders (orderId, callId, orderText, rmBillId) values (31, 21, 'soup', 600)");
 
 		Reply("done31.xml", 2, 31, 601);
-		Assert.True(TestEnvironment.WaitFor(() => Sql("select count(*) from orderStatus where orderId = 31").ToString() == "1"));
+		Assert.True(Applied("done31.xml"));
 		Assert.Equal(0, Sql("select rmStatus from orders where orderId = 31"));
 		Assert.Equal(600, Sql("select rmBillId from orders where orderId = 31"));
+		Assert.Equal("0", Sql("select count(*) from orderStatus where orderId = 31").ToString());
+		Assert.Equal(0, Sql("select customerOrdersCount from customers where customerId = 11"));
 	}
 
 	[Fact]

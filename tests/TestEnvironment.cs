@@ -30,6 +30,9 @@ static class TestEnvironment
 
 	static TestEnvironment()
 	{
+		// The service, the tray program and the stand-ins share this process's pool: their waits
+		// on the network would starve it for seconds.
+		ThreadPool.SetMinThreads(32, 32);
 		if (Directory.Exists(Root))
 			Directory.Delete(Root, true);
 		WriteInf(Root, BranchUrl);
@@ -138,14 +141,16 @@ static class TestEnvironment
 
 	/// <summary>
 	/// Reads a file that the programs may be writing: a reader that does not share writing would
-	/// make their next write fail.
+	/// make their next write fail, and so does, under Mono, one open while this process's service
+	/// opens its log again: the service's log lock is held.
 	/// </summary>
 	public static string Read(string file)
 	{
 		if (!File.Exists(file))
 			return "";
-		using (StreamReader reader = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
-			return reader.ReadToEnd();
+		lock (Private<object>(typeof(utilitiesFunctions), "logLock"))
+			using (StreamReader reader = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+				return reader.ReadToEnd();
 	}
 
 	/// <summary>

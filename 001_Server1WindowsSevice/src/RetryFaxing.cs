@@ -1,12 +1,12 @@
 using System;
 using System.Threading;
 using System.IO;
+using System.Runtime.CompilerServices;
 
 namespace Server1WindowsSevice
 {
     /// <summary>
-    /// All fields are static, so each RetryFax call replaces the file and the timer state that the
-    /// callback works on.
+    /// Each RetryFax call makes its own timer state, which carries the file that its timer works on.
     /// </summary>
     public class RetryFaxing
     {
@@ -24,11 +24,13 @@ namespace Server1WindowsSevice
             timerDelegate = new TimerCallback(CheckStatus);
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void RetryFax(XMLData inXML, int due,int interval)
         {
             // Resets the kill flag and the timer state before the new timer is created.
             MyInit();
             inputXml = inXML;
+            tState.xml = inXML;
             utilitiesFunctions.addtoLog(structConfig.DebugFile, "Start Faxing for File:" + inputXml.fileName);
             utilitiesFunctions.addtoLog(structConfig.DetailedLogFile, "StartFaxing:" + inXML.fileName);
             // The first tick comes after due ms and then every interval ms, each on a thread-pool
@@ -41,6 +43,7 @@ namespace Server1WindowsSevice
         static void CheckStatus(Object state)
         {
             TimerState tState = (TimerState)state;
+            XMLData inputXml = tState.xml;
 
 
             if (killTimer)
@@ -64,6 +67,7 @@ namespace Server1WindowsSevice
                         utilitiesFunctions.addtoLog(DateTime.Now.ToString()+"(CheckStatus) Failed Faxing :" + inputXml.fileName + "Timer =" + inputXml.FaxRetryCounter); 
                         tState.counter++; 
                         inputXml.FaxRetryCounter++;
+                        tState.xml = inputXml;
                 }
                 else
                 {

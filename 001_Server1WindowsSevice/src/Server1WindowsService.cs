@@ -18,6 +18,9 @@ namespace Server1WindowsSevice
 		private System.Threading.Thread m_thread; // holds our work thread
 		private System.IO.FileSystemWatcher fileSystemWatcher1;
 		private System.IO.FileSystemWatcher fileSystemWatcher2;
+		// The files being sent or applied now: the watchers raise several events for one file, on
+		// pool threads, and the start-up pass may reach the same file.
+		static System.Collections.Hashtable filesInProcess = new System.Collections.Hashtable();
 
 		/// <summary>
 		/// Config must be loaded before the watcher paths are set, since both paths come from the
@@ -92,8 +95,8 @@ namespace Server1WindowsSevice
 						XMLData tmpXML = new XMLData();
 						tmpXML.fileName = Path.GetFileName(directoryfiles[k]);
 						utilitiesFunctions.addtoLog(" tmpXML.FileName = " + tmpXML.fileName);
-						// A send that returns "false" is queued for retry under its server; any
-						// other result leaves the file where it is.
+						// A send that returns "false" is queued for retry under its server; a sent
+						// file is gone from the folder.
 						XMLData sent = sendXMLData(tmpXML.fileName);
 						tmpXML.server = sent.server;
 						if (sent.Data == "false")
@@ -198,7 +201,7 @@ namespace Server1WindowsSevice
 
 		/// <summary>
 		/// Fires on size changes in the send folder, so one file written in several chunks can
-		/// raise this more than once and be sent more than once.
+		/// raise this more than once; sendXMLData sends it once.
 		/// </summary>
 		private void fileSystemWatcher1_Changed(object sender, System.IO.FileSystemEventArgs e)
 		{
@@ -215,8 +218,9 @@ namespace Server1WindowsSevice
 
 		/// <summary>
 		/// Reads an order file from the send folder and posts it to the branch web service named by
-		/// its branchIp element. Returns Data "true" on a successful call and "false" on any
-		/// exception during the call.
+		/// its branchIp element, and removes it once sent. Returns Data "true" on a successful call
+		/// and "false" on any exception during the call; Data stays null when the file is gone or
+		/// another call is sending it.
 		/// </summary>
 		public static XMLData sendXMLData(string xmlFileName)
 		{
@@ -234,15 +238,19 @@ namespace Server1WindowsSevice
 			int billNo = 0;
 			string BranchIp = "";
 			XMLData myInfo = new XMLData();
-			// If the file does not exist, the fields keep their defaults and the call below is
-			// made with an empty server URL, so the result comes back "false".
+			lock (filesInProcess)
+			{
+				if (filesInProcess.Contains(xmlFileName) || !fi.Exists)
+					return myInfo;
+				filesInProcess.Add(xmlFileName, null);
+			}
 			if (fi.Exists)
 			{
 				bool readDone = false;
-				// Retries until the file parses, with no delay and no limit. This covers a file
-				// still being written, but a file that is missing an element or has a non-numeric
-				// id keeps this loop spinning forever.
-				while (!readDone)
+				// Retries a while for a file still being written; a file that is missing an
+				// element or has a non-numeric id is given up, and the call below fails.
+				int readTries = 0;
+				while (!readDone && readTries++ < 10)
 				{
 					try
 					{
@@ -284,6 +292,7 @@ namespace Server1WindowsSevice
 					{
 						utilitiesFunctions.addtoLog("read file error line 195 " + DateTime.Now + e.Message);
 						readDone = false;
+						Thread.Sleep(100);
 					}
 				}
 			}
@@ -298,7 +307,7 @@ namespace Server1WindowsSevice
 				// The service reply is written straight to the log. Success is decided only by the
 				// call not throwing.
 				utilitiesFunctions.addtoLog(HelloWebServiceServ.writeNewOrder(orderType, orderID, incomingDate, incomingTime, orderInfo, custInfo, customerType, billNo));
-
+				File.Delete(path);
 
 
 				utilitiesFunctions.addtoLog("sendXML" + DateTime.Now + " xml file sent");
@@ -313,13 +322,18 @@ namespace Server1WindowsSevice
 				myInfo.Data = "false";
 				return myInfo;
 			}
+			finally
+			{
+				lock (filesInProcess)
+					filesInProcess.Remove(xmlFileName);
+			}
 		}
 
 		/// <summary>
 		/// Applies a branch reply to the database. functionId 1 stores the bill number on the
 		/// order. functionId 2 marks it as done, then updates the customer's last order text and
-		/// order count and adds an orderStatus row with status 4. Always returns true; any failure
-		/// is logged and swallowed.
+		/// order count and adds an orderStatus row with status 4. An applied reply is removed;
+		/// false, with the failure logged, leaves it for another try.
 		/// </summary>
 		bool recivedXMLData(string fileName)
 		{
@@ -328,6 +342,14 @@ namespace Server1WindowsSevice
 			int functionID = 0;
 			utilitiesFunctions.addtoLog("(recivedXML)" + DateTime.Now + " starting to load " + fileName);
 			XmlDocument doc = new XmlDocument();
+			// applied already, or being applied by another call
+			lock (filesInProcess)
+			{
+				if (filesInProcess.Contains(fileName) || !File.Exists(fileName))
+					return true;
+				filesInProcess.Add(fileName, null);
+			}
+			SqlConnection conn = null;
 			try
 			{
 				doc.Load(fileName);
@@ -346,7 +368,7 @@ namespace Server1WindowsSevice
 
 				utilitiesFunctions.addtoLog("(recivedXML)" + DateTime.Now + " read done ");
 				utilitiesFunctions.addtoLog("(SQL)" + DateTime.Now + " openning connection ");
-				SqlConnection conn = new SqlConnection(
+				conn = new SqlConnection(
 					"workstation id=WORKSTATION1;packet size=4096;user id=sa;data source=dbserver.example;persist security info=False;initial catalog=renbetecCallCenter");
 				string SQLQuery = "";
 				// Any other functionId leaves the query empty, and executing it throws into the
@@ -356,16 +378,15 @@ namespace Server1WindowsSevice
 				else if (functionID == 2)
 				{
 					// The bill number is part of the condition, so a status reply whose bill does
-					// not match the stored one updates no row. The follow-up steps below still
-					// run.
+					// not match the stored one updates no row, and the steps below are skipped.
 					SQLQuery = "update orders set\trmStatus = 1 where orderId=" + receivedOrderId + " and rmBillId = " + rmbillId;
 				}
 				SqlCommand cmd = new SqlCommand(SQLQuery, conn);
 				conn.Open();
-				cmd.ExecuteNonQuery();
+				int ordersUpdated = cmd.ExecuteNonQuery();
 				conn.Close();
 				// update the customer Last Order and order counter
-				if (functionID == 2)
+				if (functionID == 2 && ordersUpdated > 0)
 				{
 					conn.Open();
 					SQLQuery = "select orderText, callId from orders where orderId = " + receivedOrderId;
@@ -428,10 +449,19 @@ namespace Server1WindowsSevice
 				}
 
 				utilitiesFunctions.addtoLog("(SQL)" + DateTime.Now + " database updated successfully ");
+				File.Delete(fileName);
 			}
 			catch (Exception expected)
 			{
 				utilitiesFunctions.addtoLog("(recivedXML) read exception " + DateTime.Now + " error: " + expected.Message);
+				return false;
+			}
+			finally
+			{
+				if (conn != null)
+					conn.Close();
+				lock (filesInProcess)
+					filesInProcess.Remove(fileName);
 			}
 			return true;
 		}
@@ -447,7 +477,8 @@ namespace Server1WindowsSevice
 		}
 
 		/// <summary>
-		/// Because recivedXMLData always returns true, this loop ends after one pass.
+		/// A reply that fails, such as one still being written, is tried again a few times; one that
+		/// still fails waits in the folder for the next start.
 		/// </summary>
 		private void fileSystemWatcher2_Changed(object sender, System.IO.FileSystemEventArgs e)
 		{
@@ -457,12 +488,15 @@ namespace Server1WindowsSevice
 			if (fi.Exists)
 			{
 				bool readProcessDone = false;
-				while (!readProcessDone)
+				int readTries = 0;
+				while (!readProcessDone && readTries++ < 10)
 				{
 					try
 					{
 						if (recivedXMLData(path))
 							readProcessDone = true;
+						else
+							Thread.Sleep(100);
 					}
 					catch (Exception readexp)
 					{

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Runtime.CompilerServices;
 
 namespace Server1WindowsSevice
 {
@@ -20,8 +21,8 @@ namespace Server1WindowsSevice
 	}
 
 	/// <summary>
-	/// Process-wide list of RetryForServer entries, one per server. The list is not locked,
-	/// although it is reached from watcher threads and the startup thread.
+	/// Process-wide list of RetryForServer entries, one per server. It is reached from watcher,
+	/// timer and startup threads, so the methods that go through it hold the class's lock.
 	/// </summary>
 	public class Servers
 	{
@@ -35,6 +36,7 @@ namespace Server1WindowsSevice
 			failedServers = new ArrayList();
 		}
 
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		public static void SetServerStatus(string inserverIP, int inServerStatus)
 		{
 			for (int i = 0; i < failedServers.Count; i++)
@@ -101,6 +103,7 @@ namespace Server1WindowsSevice
 		/// Removes the specified server from active servers list
 		/// </summary>
 		/// <param name="inServerIP">Servers ip</param>
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		public static void RemoveServer(string inServerIP)
 		{
 
@@ -117,6 +120,7 @@ namespace Server1WindowsSevice
 			}
 		}
 
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		public static int AddToRetry(XMLData inXMLDate)
 		{
 			for (int counter = 0; counter < failedServers.Count; counter++)
@@ -165,6 +169,7 @@ namespace Server1WindowsSevice
 		/// <summary>
 		/// Starts timers for every entry not yet started, not only for the server that failed.
 		/// </summary>
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		public static void StartRetry(int due, int interval)
 		{
 			for (int counter = 0; counter < failedServers.Count; counter++)

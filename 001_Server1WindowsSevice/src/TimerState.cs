@@ -11,6 +11,8 @@ namespace Server1WindowsSevice
 		/// </summary>
 		public Timer tmr;
 		public int counter = 0;
+		// the file that a fax timer works on
+		public XMLData xml;
 
 		public TimerState()
 		{

@@ -23,6 +23,8 @@ namespace Server1WindowsSevice
         Timer retryTimer;
         TimerCallback tCallback;
         TimerState tState;
+        // 1 while a tick runs: a tick that comes meanwhile is skipped
+        int ticking;
         
 
         /// <summary>
@@ -70,7 +72,8 @@ namespace Server1WindowsSevice
 
         private void MyInit()
         {
-            arrSendXML = new ArrayList();
+            // the watchers add to it while a tick works on it
+            arrSendXML = ArrayList.Synchronized(new ArrayList());
             logPath = structConfig.DetailedLogFile;
             MyServer = new StructServer();
             tState = new TimerState();
@@ -87,7 +90,7 @@ namespace Server1WindowsSevice
             {
                 utilitiesFunctions.KillTimer(inobj);
             }
-            else
+            else if (Interlocked.Exchange(ref ticking, 1) == 0)
             {
                 TimerState state = (TimerState)inobj;
 
@@ -114,7 +117,8 @@ namespace Server1WindowsSevice
                 
                 // Second pass: only files that failed this tick remain. Each gains one retry, and
                 // when the count reaches 3 the file leaves this list for the fax route. With
-                // counters starting at 0, that happens on the third failed tick.
+                // counters starting at 0, that happens on the third failed tick. A file that
+                // can't be moved to the fax folder stays, unless it is gone from the send folder.
                 for (int i = 0; i < arrSendXML.Count; i++)
                 {
                     XMLData inXML = (XMLData)arrSendXML[i];
@@ -126,26 +130,33 @@ namespace Server1WindowsSevice
                     if ( inXML.retryCounter  >= 3)
                     {
                         utilitiesFunctions.addtoLog("(Servers.CheckTimer) XML sent To FAX System " + inXML.fileName);
-                        SendFax(inXML);
-                        arrSendXML.RemoveAt(i);
-                        arrSendXML.TrimToSize();
-                        i--;
+                        if (SendFax(inXML) || !File.Exists(structConfig.XmlSendFolder + "\\" + inXML.fileName))
+                        {
+                            arrSendXML.RemoveAt(i);
+                            arrSendXML.TrimToSize();
+                            i--;
+                        }
                     }
                 }
                 // Once nothing is pending, the timer stops and this server is removed from
-                // Servers.
-                if (arrSendXML.Count == 0)
+                // Servers. The lock that Servers' synchronized methods hold keeps AddToRetry from
+                // adding a file in between.
+                lock (typeof(Servers))
                 {
-                    utilitiesFunctions.KillTimer(inobj);
-                    utilitiesFunctions.addtoLog("Timer Disposed for Server :" + MyServer.serverIP);
-                    Servers.RemoveServer(MyServer.serverIP);
-                    
+                    if (arrSendXML.Count == 0)
+                    {
+                        utilitiesFunctions.KillTimer(inobj);
+                        utilitiesFunctions.addtoLog("Timer Disposed for Server :" + MyServer.serverIP);
+                        Servers.RemoveServer(MyServer.serverIP);
+
+                    }
+                    else
+                    {
+                        tState.counter++;
+                        utilitiesFunctions.addtoLog("retry number " + tState.counter + " now :" + DateTime.Now.ToString());
+                    }
                 }
-                else
-                {
-                    tState.counter++;
-                    utilitiesFunctions.addtoLog("retry number " + tState.counter + " now :" + DateTime.Now.ToString());
-                }
+                ticking = 0;
             }
         }
         

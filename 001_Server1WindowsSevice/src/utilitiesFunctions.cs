@@ -45,14 +45,16 @@ namespace Server1WindowsSevice
 			}
 		}
 		/// <summary>
-		/// Timer callback signature; state must be a TimerState whose timer is set.
+		/// Timer callback signature; state must be a TimerState. A tick that comes after the timer
+		/// was killed finds it gone, and nothing is disposed twice.
 		/// </summary>
 		public static void KillTimer(Object state)
 		{
 			addtoLog("Timer Disposed");
 			TimerState tstate = (TimerState)state;
-			tstate.tmr.Dispose();
-			tstate.tmr = null;
+			System.Threading.Timer tmr = System.Threading.Interlocked.Exchange(ref tstate.tmr, null);
+			if (tmr != null)
+				tmr.Dispose();
 		}
 	}
 
