@@ -111,6 +111,16 @@ public partial class TrayTests
 			Assert.Equal(popups + 2, StructDisplayInfo.LastID);
 			Assert.NotNull(Newest<TaskbarNotifier>(f => f.Text == "Disconnected"));
 
+			// the threaded check sets every server, the last one too
+			for (int i = 0; i < ServerStatusChecker.serversList.Count; i++)
+			{
+				StructServer server = (StructServer)ServerStatusChecker.serversList[i];
+				server.status = -2;
+				ServerStatusChecker.serversList[i] = server;
+			}
+			ServerStatusChecker.threadedStatuschecker();
+			Assert.True(TestEnvironment.WaitFor(() => ServerStatusChecker.serversList.Cast<StructServer>().All(s => s.status == 0)));
+
 			Click("CheckerON");
 			Assert.True(TestEnvironment.Private<Timer>(TestEnvironment.Tray, "CheckerTimer").Enabled);
 			Assert.False(Menu.MenuItems[5].Enabled);
@@ -133,7 +143,10 @@ public partial class TrayTests
 		{
 			typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(popup, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 20, 60, 0) });
 			Assert.False(popup.Visible);
-			Assert.NotNull(Newest<Details>(f => f.Visible && f.Controls.OfType<TextBox>().Any(t => t.Visible && t.Text == "hello from the branch")));
+			Details details = Newest<Details>(f => f.Visible && f.Controls.OfType<TextBox>().Any(t => t.Visible && t.Text == "hello from the branch"));
+			// the window's fields are the controls it shows
+			Assert.Equal("hello from the branch", details.txtDetails.Text);
+			Assert.Single(details.Controls.OfType<TextBox>());
 		});
 		System.Threading.Thread.Sleep(500);
 		Assert.Equal("1", TestEnvironment.Sql(TestEnvironment.Notifications, "select count(*) from tblNotification where fileName = '" + file + "' and Seen = 1").ToString());

@@ -124,7 +124,11 @@ public partial class TrayTests
 			info.frmText = "Stored";
 			info.details = "stored details";
 			info.ShowForm = true;
-			utilities.AddEventToDatabase(info);
+			Assert.True(utilities.AddEventToDatabase(info));
+			string stored = structConfig.interfacedbConnectionString;
+			structConfig.interfacedbConnectionString = "data source=127.0.0.1,1;initial catalog=Server1Notifications;user id=sa";
+			Assert.False(utilities.AddEventToDatabase(info));
+			structConfig.interfacedbConnectionString = stored;
 
 			frmShowEvents form = new frmShowEvents();
 			form.Show();

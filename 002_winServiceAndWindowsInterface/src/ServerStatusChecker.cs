@@ -41,8 +41,9 @@ namespace winServiceAndWindowsInterface
 		}
 
 		/// <summary>
-		/// Returns false when the IP is already registered and only updates that entry. Otherwise
-		/// it adds the server to memory, the ini file and the structConfig lists, and returns true.
+		/// Returns false when the IP is already registered and only updates that entry's status.
+		/// Otherwise it adds the server to memory, the ini file and the structConfig lists, and
+		/// returns true.
 		/// </summary>
 		public static bool AddServerToIni(string inIP,string inName,int inStatus)
 		{
@@ -52,6 +53,7 @@ namespace winServiceAndWindowsInterface
 				Server.serverIP=(string)structConfig.registeredServersIPs[i];
 				if(Server.serverIP==inIP)
 				{
+					Server=(StructServer)serversList[i];
 					Server.status=inStatus;
 					serversList[i]=Server;
 					return false;
@@ -146,8 +148,7 @@ namespace winServiceAndWindowsInterface
 		}
 
 		/// <summary>
-		/// Starts one thread per server. Each thread reads currentCheckServerIndex when it starts
-		/// running, not when it is created, so the index it checks depends on timing.
+		/// Starts one thread per server, each given the index of the server it checks.
 		/// </summary>
 		public static void threadedStatuschecker()
 		{
@@ -155,26 +156,28 @@ namespace winServiceAndWindowsInterface
 			thrdServerChecker=new Thread[serversList.Count];
 			for(int i=0;i<serversList.Count;i++)
 			{
-				thrdServerChecker[i]=new Thread(new ThreadStart(threadServerChecker));
+				thrdServerChecker[i]=new Thread(new ParameterizedThreadStart(threadServerChecker));
 				thrdServerChecker[i].Name="thrdServerCheckerStatusOf["+i.ToString()+"]";
-				thrdServerChecker[i].Start();
+				thrdServerChecker[i].Start(i);
 				currentCheckServerIndex++;
 			}
 		}
 
-		private static void threadServerChecker()
+		private static void threadServerChecker(object serverIndex)
 		{
 			utilities.addtoLog("(threadServerChecker)"+DateTime.Now.ToString());
-			int serverIndexToCheck=currentCheckServerIndex;
-			if(serverIndexToCheck<serversList.Count-1)
+			int serverIndexToCheck=(int)serverIndex;
+			if(serverIndexToCheck<serversList.Count)
 			{
 				StructServer CurrentServer=(StructServer)serversList[serverIndexToCheck];
 				if(IsConnected(CurrentServer.serverIP))
 					CurrentServer.status=1;
 				else
 					CurrentServer.status=0;
-				serversList[serverIndexToCheck]=CurrentServer;
-				thrdServerChecker[serverIndexToCheck].Abort();
+				// a server removed during the check leaves its place to another
+				if(serverIndexToCheck<serversList.Count && ((StructServer)serversList[serverIndexToCheck]).serverIP==CurrentServer.serverIP)
+					serversList[serverIndexToCheck]=CurrentServer;
+				Thread.CurrentThread.Abort();
 			}
 		}
 

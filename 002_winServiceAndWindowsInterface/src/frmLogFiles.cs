@@ -186,19 +186,11 @@ namespace winServiceAndWindowsInterface
 
 			try
 			{
-				// One try covers all three reads, in the order fax, debug, sent; if one fails, the
-				// files after it are not read and their boxes keep their earlier text.
-				System.IO.StreamReader objRead = new System.IO.StreamReader(structConfig.FaxLogFile);
-				txtFax.Text = objRead.ReadToEnd();
-				objRead.Close();
-
-				objRead = new System.IO.StreamReader(structConfig.DebugFile);
-				txtDebug.Text = objRead.ReadToEnd();
-				objRead.Close();
-
-				objRead = new System.IO.StreamReader(structConfig.SentFilesLogFile);
-				txtSent.Text = objRead.ReadToEnd();
-				objRead.Close();
+				// Each file is read on its own, in the order fax, debug, sent; one that can't be
+				// read shows empty, and the others are still read.
+				txtFax.Text = utilities.GetFileContent(structConfig.FaxLogFile);
+				txtDebug.Text = utilities.GetFileContent(structConfig.DebugFile);
+				txtSent.Text = utilities.GetFileContent(structConfig.SentFilesLogFile);
 
 			}
 			catch(Exception ex)

@@ -107,8 +107,8 @@ namespace winServiceAndWindowsInterface
 			serviceContext.MenuItems[4].Click += new EventHandler(RunService);
 
 			// GetServiceStatus yields 1 for Running, 0 for Stopped and -1 for any pending or
-			// paused state; on -1 neither Stop nor Run is disabled and no icon is set, so the tray
-			// icon stays blank until a later start or stop.
+			// paused state, or a service that can't be read; on -1 neither Stop nor Run is
+			// disabled and the icon is the stopped one.
 			switch(GetServiceStatus())
 			{
 				case 1:
@@ -118,6 +118,9 @@ namespace winServiceAndWindowsInterface
                               case 0:
 					serviceContext.MenuItems[3].Enabled=false;   
                                     IconChange(new System.Drawing.Icon(structConfig.skinServiceStopIconPath));  
+                                    break;
+                              default:
+                                    IconChange(new System.Drawing.Icon(structConfig.skinServiceStopIconPath));
                                     break;
 			}
 
@@ -223,13 +226,20 @@ namespace winServiceAndWindowsInterface
 		static int GetServiceStatus()
 		{
 			windowsServiceController = new ServiceController(ServiceName);
-			windowsServiceController.Refresh();
-			switch(windowsServiceController.Status)
+			try
 			{
-				case ServiceControllerStatus.Running:
-					return 1;				 
-				case ServiceControllerStatus.Stopped:
-					return 0;
+				windowsServiceController.Refresh();
+				switch(windowsServiceController.Status)
+				{
+					case ServiceControllerStatus.Running:
+						return 1;				 
+					case ServiceControllerStatus.Stopped:
+						return 0;
+				}
+			}
+			catch(InvalidOperationException)
+			{
+				// the service is not installed
 			}
 			 
 
@@ -244,8 +254,11 @@ namespace winServiceAndWindowsInterface
   
 		static void IconChange(Icon inIcon)
 		{
+			Icon oldIcon=serviceIcon.Icon;
 			serviceIcon.Icon=inIcon;
 			serviceIcon.Visible=true;
+			if(oldIcon!=null)
+				oldIcon.Dispose();
 		}
 
 		static void ShowNotifiesForm(object sender, EventArgs e)

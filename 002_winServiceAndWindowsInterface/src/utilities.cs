@@ -33,10 +33,8 @@ namespace winServiceAndWindowsInterface
         //====================================================================================
         public static void showNotifyForm(StructDisplayInfo myDisplayInfo)
         {
-            // InitializeComponent is called here by hand before the fields are filled, so the
-            // form's controls must exist before FillNotificationData touches them.
+            // The constructor makes the form's controls, which FillNotificationData fills.
             Notification.Details frm = new Details();
-            frm.InitializeComponent();
 
             //Fill the form with the event info
             frm = FillNotificationData(frm, myDisplayInfo);
@@ -626,11 +624,10 @@ namespace winServiceAndWindowsInterface
             sql += ")";
 
             addtoLog("(AddToDatabase)" + System.DateTime.Now.ToString() + "sql:" + sql);
+            SqlConnection myConnection = null;
             try
             {
-                // The connection is only closed on success; after a failure it is left to the
-                // garbage collector.
-                SqlConnection myConnection = new SqlConnection(structConfig.interfacedbConnectionString);
+                myConnection = new SqlConnection(structConfig.interfacedbConnectionString);
 
                 addtoLog("(AddEventToDatabase) ConnectionString: " + myConnection.DataSource + System.DateTime.Now.ToString());
                 myConnection.Open();
@@ -666,9 +663,14 @@ namespace winServiceAndWindowsInterface
             catch (Exception e)
             {
                 addtoLog("(AddEventToDatabase)error:" + e.Message);
+                return false;
+            }
+            finally
+            {
+                if (myConnection != null)
+                    myConnection.Close();
             }
 
-            // Always true, even when the insert failed and the error was only logged.
             return true;
         }
 

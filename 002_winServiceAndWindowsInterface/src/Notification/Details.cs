@@ -45,11 +45,12 @@ namespace Notification
 		/// </summary>
 		private System.ComponentModel.Container components = null;
 
-		/// <summary>
-		/// Does not call InitializeComponent, so a new instance has no child controls yet.
-		/// </summary>
 		public Details()
 		{
+			//
+			// Required for Windows Form Designer support
+			//
+			InitializeComponent();
 		}
 		
 		/// <summary>
@@ -313,14 +314,8 @@ namespace Notification
 		}
 		#endregion
 		
-		/// <summary>
-		/// Controls are built here rather than in the constructor, so every control field stays
-		/// null until the form's Load event has fired. Callers must show the form before writing to
-		/// the labels or text box.
-		/// </summary>
 		public void Details_Load(object sender, System.EventArgs e) 
 		{
-			InitializeComponent();
 
 		}
 	}
