@@ -275,7 +275,7 @@ namespace Server1WindowsSevice
 						node = secondDoc.SelectSingleNode("//receivedOrder/billNo");
 						billNo = Int32.Parse(node.InnerText);
 						node = secondDoc.SelectSingleNode("//receivedOrder/branchIp");
-						BranchIp = node.InnerText.ToString();
+						BranchIp = node.InnerText;
 						utilitiesFunctions.addtoLog("end xml read " + DateTime.Now);
 						utilitiesFunctions.addtoLog("send XML to web service " + DateTime.Now + " sending to service");
 						myInfo.server = "http://" + BranchIp + "/WebService1/Service1.asmx";
@@ -316,9 +316,9 @@ namespace Server1WindowsSevice
 
 				return myInfo;
 			}
-			catch (Exception expectopo)
+			catch (Exception sendError)
 			{
-				utilitiesFunctions.addtoLog("send " + DateTime.Now + " error sending file " + expectopo.Message);
+				utilitiesFunctions.addtoLog("send " + DateTime.Now + " error sending file " + sendError.Message);
 				myInfo.Data = "false";
 				return myInfo;
 			}

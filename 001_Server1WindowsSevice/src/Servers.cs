@@ -73,7 +73,7 @@ namespace Server1WindowsSevice
 		/// Is added to list if not already added
 		/// </summary>
 		/// <param name="inServer">New server</param>
-		public static void addserver(StructServer inServer)
+		public static void addServer(StructServer inServer)
 		{
 			for (int i = 0; i < failedServers.Count; i++)
 			{
@@ -93,9 +93,9 @@ namespace Server1WindowsSevice
 				if (tmpRetry.MyServer.serverIP == inServerIP)
 					return;
 			}
-			RetryForServer tmpRtry = new RetryForServer(inServerIP);
-			tmpRtry.MyServer.status = 0;
-			failedServers.Add(tmpRtry);
+			RetryForServer aRetry = new RetryForServer(inServerIP);
+			aRetry.MyServer.status = 0;
+			failedServers.Add(aRetry);
 		}
 
 
@@ -121,7 +121,7 @@ namespace Server1WindowsSevice
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
-		public static int AddToRetry(XMLData inXMLDate)
+		public static int AddToRetry(XMLData inXMLData)
 		{
 			for (int counter = 0; counter < failedServers.Count; counter++)
 			{
@@ -129,20 +129,20 @@ namespace Server1WindowsSevice
 
 				// Matched against the full web service URL placed in XMLData.server, not a bare IP
 				// address.
-				if (inXMLDate.server == tmpRetry.MyServer.serverIP)
+				if (inXMLData.server == tmpRetry.MyServer.serverIP)
 				{
 					utilitiesFunctions.addtoLog("(Servers.AddToRetry) server found" + tmpRetry.MyServer.serverIP);
-					utilitiesFunctions.addtoLog("(Servers.AddToRetry) XML added" + inXMLDate.fileName);
+					utilitiesFunctions.addtoLog("(Servers.AddToRetry) XML added" + inXMLData.fileName);
 
-					tmpRetry.AddXMLData(inXMLDate);
+					tmpRetry.AddXMLData(inXMLData);
 					failedServers[counter] = tmpRetry;
 					return (counter);
 				}
 			}
-			utilitiesFunctions.addtoLog("(Servers.AddToRetry) server added" + inXMLDate.server);
-			RetryForServer aRetry = new RetryForServer(inXMLDate.server);
-			utilitiesFunctions.addtoLog("(Servers.AddToRetry) Xml added" + inXMLDate.fileName);
-			aRetry.AddXMLData(inXMLDate);
+			utilitiesFunctions.addtoLog("(Servers.AddToRetry) server added" + inXMLData.server);
+			RetryForServer aRetry = new RetryForServer(inXMLData.server);
+			utilitiesFunctions.addtoLog("(Servers.AddToRetry) Xml added" + inXMLData.fileName);
+			aRetry.AddXMLData(inXMLData);
 
 			failedServers.Add(aRetry);
 			// Returns the index of an existing entry, or -1 when a new entry was added.
