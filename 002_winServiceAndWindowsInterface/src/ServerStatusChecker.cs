@@ -260,13 +260,13 @@ namespace winServiceAndWindowsInterface
 		/// </summary>
 		public static bool IsConnected(string sIP)
 		{
-			winServiceAndWindowsInterface.localhost.Service1 i=new winServiceAndWindowsInterface.localhost.Service1();
+			winServiceAndWindowsInterface.localhost.Service1 webService=new winServiceAndWindowsInterface.localhost.Service1();
 			// The stored "IP" is used as the whole service URL, so registered entries must be
 			// complete URLs.
-			i.Url=sIP;
+			webService.Url=sIP;
 			try
 			{
-				if(i.IsConnected())
+				if(webService.IsConnected())
 				{
 					utilities.addtoLog("(IsConnected) Server Connected"+sIP+DateTime.Now.ToString());
 					return true;

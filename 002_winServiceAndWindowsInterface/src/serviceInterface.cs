@@ -269,26 +269,26 @@ namespace winServiceAndWindowsInterface
 
 		public static void Notify(string fileName)
 		{
-                      StructDisplayInfo strtInput=new StructDisplayInfo();
-                        strtInput.initilize(); 
+                      StructDisplayInfo myDisplayInfo=new StructDisplayInfo();
+                        myDisplayInfo.initilize(); 
 			// TypeInt 1 and NotifySourceInt 3 tag the entry as a received file for the
 			// notification history.
-			strtInput.TypeInt=1;
-			strtInput.fileName=fileName;
-			strtInput.ShowForm=true;
-			strtInput.AddtoDatabase=true;
+			myDisplayInfo.TypeInt=1;
+			myDisplayInfo.fileName=fileName;
+			myDisplayInfo.ShowForm=true;
+			myDisplayInfo.AddtoDatabase=true;
  
                   
               
                       
-			strtInput.popupTitle="File Recived";
-			strtInput.popupPrifeInfo="File recived";
-			strtInput.NotifySourceInt=3;
+			myDisplayInfo.popupTitle="File Recived";
+			myDisplayInfo.popupPrifeInfo="File recived";
+			myDisplayInfo.NotifySourceInt=3;
                  
                      // The file is read while the writer may still hold it open, because Changed
                      // fires during writing.
-                     strtInput.details= utilities.GetFileContent(fileName);  
-                      NotifyMe tmp= new NotifyMe(strtInput);
+                     myDisplayInfo.details= utilities.GetFileContent(fileName);  
+                      NotifyMe tmp= new NotifyMe(myDisplayInfo);
                       
   
 		}

@@ -90,9 +90,9 @@ namespace winServiceAndWindowsInterface
             {
                 // The reader is not closed if ReadToEnd throws; it is left to the garbage
                 // collector.
-                StreamReader objFileIlePath = new StreamReader(fileName);
-                fileContent = objFileIlePath.ReadToEnd();
-                objFileIlePath.Close();
+                StreamReader objFileReader = new StreamReader(fileName);
+                fileContent = objFileReader.ReadToEnd();
+                objFileReader.Close();
             }
             catch (Exception ex)
             {
