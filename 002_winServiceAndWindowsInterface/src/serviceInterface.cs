@@ -271,9 +271,9 @@ namespace winServiceAndWindowsInterface
 		{
                       StructDisplayInfo myDisplayInfo=new StructDisplayInfo();
                         myDisplayInfo.initilize(); 
-			// TypeInt 1 and NotifySourceInt 3 tag the entry as a received file for the
+			// The Notify type and the FileMon source tag the entry as a received file for the
 			// notification history.
-			myDisplayInfo.TypeInt=1;
+			myDisplayInfo.TypeInt=(int)StructDisplayInfo.Typeenum.Notify;
 			myDisplayInfo.fileName=fileName;
 			myDisplayInfo.ShowForm=true;
 			myDisplayInfo.AddtoDatabase=true;
@@ -283,7 +283,7 @@ namespace winServiceAndWindowsInterface
                       
 			myDisplayInfo.popupTitle="File Recived";
 			myDisplayInfo.popupPrifeInfo="File recived";
-			myDisplayInfo.NotifySourceInt=3;
+			myDisplayInfo.NotifySourceInt=(int)StructDisplayInfo.SourceEnum.FileMon;
                  
                      // The file is read while the writer may still hold it open, because Changed
                      // fires during writing.

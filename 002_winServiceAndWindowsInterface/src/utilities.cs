@@ -165,8 +165,8 @@ namespace winServiceAndWindowsInterface
             myDisplayInfo.initilize();
             myDisplayInfo.popupTitle = title;
             myDisplayInfo.popupPrifeInfo = prifeInfo;
-            // Type 1 is used as the default type for overloads that take no type argument.
-            myDisplayInfo.TypeInt = 1;
+            // Notify is the default type for overloads that take no type argument.
+            myDisplayInfo.TypeInt = (int)StructDisplayInfo.Typeenum.Notify;
 
             //Add notify to the queue
             NotifyMe objNotifyMe = new NotifyMe(myDisplayInfo);
@@ -198,7 +198,7 @@ namespace winServiceAndWindowsInterface
             //Fil notify data struct
             StructDisplayInfo myDisplayInfo = new StructDisplayInfo();
             myDisplayInfo.initilize();
-            myDisplayInfo.TypeInt = 1;
+            myDisplayInfo.TypeInt = (int)StructDisplayInfo.Typeenum.Notify;
             myDisplayInfo.popupTitle = title;
             myDisplayInfo.popupPrifeInfo = prifeInfo;
             // The window caption is taken from the title, so popup and window show the same
@@ -210,7 +210,7 @@ namespace winServiceAndWindowsInterface
             myDisplayInfo.DateTimeOfEvent = System.DateTime.Now.ToString();
 
             // This repeats the TypeInt assignment made above and does not change the value.
-            myDisplayInfo.TypeInt = 1;
+            myDisplayInfo.TypeInt = (int)StructDisplayInfo.Typeenum.Notify;
             myDisplayInfo.ShowForm = true;
             // Overloads without an AddtoDatabase argument never ask for the alert to be stored.
             myDisplayInfo.AddtoDatabase = false;
@@ -234,7 +234,7 @@ namespace winServiceAndWindowsInterface
             myDisplayInfo.Maintitle = formMainText;
             myDisplayInfo.DateTimeOfEvent = System.DateTime.Now.ToString();
             myDisplayInfo.ShowForm = true;
-            // Same as the overload above, with the caller's type instead of type 1.
+            // Same as the overload above, with the caller's type instead of Notify.
             myDisplayInfo.AddtoDatabase = false;
 
             //Add notify to the queue
