@@ -177,16 +177,14 @@ namespace winServiceAndWindowsInterface
 
 		private void Monitor_Load(object sender, System.EventArgs e)
 		{
-			IniStructure ini=new IniStructure();
-			ini=IniStructure.ReadIni(structConfig.ConfigrationsFile);
+			IniStructure ini=IniStructure.ReadIni(structConfig.ConfigrationsFile);
 			
 			// Timer intervals are in milliseconds.
 			timer1.Interval=int.Parse(ini.GetValue("Configrations","RegisteredInterval"));
 			// Integer division splits the interval into 100 ticks to match the bar's default
 			// Maximum of 100, e.g. 6000 ms gives a 60 ms tick. An interval below 100 gives 0,
 			// which Timer.Interval rejects.
-			decimal temp=timer1.Interval/100;
-			progressTimer.Interval=int.Parse(temp.ToString());
+			progressTimer.Interval=timer1.Interval/100;
 		}
 
 		private void progressTimer_Tick(object sender, System.EventArgs e)

@@ -55,7 +55,7 @@ namespace winServiceAndWindowsInterface
 		{
 			// Each activation shows a new popup from the NotifyMe constructor. The instance itself
 			// is not kept.
-			NotifyMe NMe=new NotifyMe(myDisplayInfo);
+			new NotifyMe(myDisplayInfo);
 		}
 
 	}

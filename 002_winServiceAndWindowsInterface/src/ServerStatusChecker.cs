@@ -63,8 +63,7 @@ namespace winServiceAndWindowsInterface
 			Server.name=inName;
 			Server.status=inStatus;
 			AddServer(inIP,inName,inStatus);
-			IniStructure ini=new IniStructure();
-			ini=IniStructure.ReadIni(structConfig.ConfigrationsFile);
+			IniStructure ini=IniStructure.ReadIni(structConfig.ConfigrationsFile);
 			// Keys are numbered from the count after adding, e.g. with 3 servers already listed
 			// the new keys are IP4 and Server4; after a removal that number may be taken, and the
 			// next free one is used.
@@ -113,8 +112,7 @@ namespace winServiceAndWindowsInterface
 				Server=(StructServer)serversList[i];
 				if(Server.serverIP==inIP)
 				{
-					IniStructure ini=new IniStructure();
-					ini=IniStructure.ReadIni(structConfig.ConfigrationsFile);
+					IniStructure ini=IniStructure.ReadIni(structConfig.ConfigrationsFile);
 					// The keys are found by position, as structConfig reads them.
 					ini.DeleteValue("RegisteredServers",ini.GetKeyName(3,i));
 					ini.DeleteValue("RegisteredServersNames",ini.GetKeyName(4,i));

@@ -21,7 +21,6 @@ namespace winServiceAndWindowsInterface
         static void MyInit()
         {
                         structConfig.LoadiniVaues(); 
-                        NotifyFrm s = new NotifyFrm(); 
          
 			// RegisteredInterval must be above zero; the Timer throws ArgumentOutOfRangeException
 			// on zero or a negative value, and that happens outside the try below.
@@ -43,8 +42,6 @@ namespace winServiceAndWindowsInterface
                         // whose handle Main makes.
                         notifyFileWatcher.SynchronizingObject = frm;
                  
-                   StructDisplayInfo fn=new StructDisplayInfo();
-                   fn.initilize(); 
 		
           try
 				{
@@ -288,7 +285,7 @@ namespace winServiceAndWindowsInterface
                      // The file is read while the writer may still hold it open, because Changed
                      // fires during writing.
                      myDisplayInfo.details= utilities.GetFileContent(fileName);  
-                      NotifyMe tmp= new NotifyMe(myDisplayInfo);
+                      new NotifyMe(myDisplayInfo);
                       
   
 		}

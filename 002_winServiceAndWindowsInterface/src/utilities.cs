@@ -169,7 +169,7 @@ namespace winServiceAndWindowsInterface
             myDisplayInfo.TypeInt = (int)StructDisplayInfo.Typeenum.Notify;
 
             //Add notify to the queue
-            NotifyMe objNotifyMe = new NotifyMe(myDisplayInfo);
+            new NotifyMe(myDisplayInfo);
 
         }
 
@@ -187,7 +187,7 @@ namespace winServiceAndWindowsInterface
             myDisplayInfo.popupPrifeInfo = prifeInfo;
 
             //Add notify to the queue
-            NotifyMe objNotifyMe = new NotifyMe(myDisplayInfo);
+            new NotifyMe(myDisplayInfo);
         }
 
         //====================================================================================
@@ -216,7 +216,7 @@ namespace winServiceAndWindowsInterface
             myDisplayInfo.AddtoDatabase = false;
 
             //Add notify to the queue
-            NotifyMe objNotifyMe = new NotifyMe(myDisplayInfo);
+            new NotifyMe(myDisplayInfo);
         }
         //====================================================================================
         // Throw simple notify
@@ -238,7 +238,7 @@ namespace winServiceAndWindowsInterface
             myDisplayInfo.AddtoDatabase = false;
 
             //Add notify to the queue
-            NotifyMe objNotifyMe = new NotifyMe(myDisplayInfo);
+            new NotifyMe(myDisplayInfo);
         }
 
         //====================================================================================
@@ -262,7 +262,7 @@ namespace winServiceAndWindowsInterface
             myDisplayInfo.AddtoDatabase = AddtoDatabase;
 
             //Add notify to the queue
-            NotifyMe objNotifyMe = new NotifyMe(myDisplayInfo);
+            new NotifyMe(myDisplayInfo);
         }
 
         //====================================================================================
@@ -287,7 +287,7 @@ namespace winServiceAndWindowsInterface
             myDisplayInfo.AddtoDatabase = AddtoDatabase;
 
             //Add notify to the queue
-            NotifyMe objNotifyMe = new NotifyMe(myDisplayInfo);
+            new NotifyMe(myDisplayInfo);
         }
 
         //====================================================================================
@@ -313,7 +313,7 @@ namespace winServiceAndWindowsInterface
             myDisplayInfo.AddtoDatabase = AddtoDatabase;
 
             //Add notify to the queue
-            NotifyMe objNotifyMe = new NotifyMe(myDisplayInfo);
+            new NotifyMe(myDisplayInfo);
         }
 
         //====================================================================================
@@ -341,7 +341,7 @@ namespace winServiceAndWindowsInterface
             myDisplayInfo.AddtoDatabase = AddtoDatabase;
 
             //Add notify to the queue
-            NotifyMe objNotifyMe = new NotifyMe(myDisplayInfo);
+            new NotifyMe(myDisplayInfo);
         }
 
 
@@ -372,7 +372,7 @@ namespace winServiceAndWindowsInterface
             myDisplayInfo.AddtoDatabase = AddtoDatabase;
 
             //Add notify to the queue
-            NotifyMe objNotifyMe = new NotifyMe(myDisplayInfo);
+            new NotifyMe(myDisplayInfo);
         }
 
         //====================================================================================
@@ -404,7 +404,7 @@ namespace winServiceAndWindowsInterface
             myDisplayInfo.AddtoDatabase = AddtoDatabase;
 
             //Add notify to the queue
-            NotifyMe objNotifyMe = new NotifyMe(myDisplayInfo);
+            new NotifyMe(myDisplayInfo);
         }
 
         //====================================================================================
@@ -436,7 +436,7 @@ namespace winServiceAndWindowsInterface
             myDisplayInfo.AddtoDatabase = AddtoDatabase;
 
             //Add notify to the queue
-            NotifyMe objNotifyMe = new NotifyMe(myDisplayInfo);
+            new NotifyMe(myDisplayInfo);
         }
 
         //====================================================================================
@@ -470,7 +470,7 @@ namespace winServiceAndWindowsInterface
             myDisplayInfo.AddtoDatabase = AddtoDatabase;
 
             //Add notify to the queue
-            NotifyMe objNotifyMe = new NotifyMe(myDisplayInfo);
+            new NotifyMe(myDisplayInfo);
         }
 
 
@@ -482,8 +482,7 @@ namespace winServiceAndWindowsInterface
             // Reads LastID from the Interface section of the settings file; int.Parse throws if
             // the key holds no number.
             IniStructure structValue = IniStructure.ReadIni(structConfig.MonitorConfigrationsFile);
-            int ID = int.Parse(structValue.GetValue("Interface", "LastID"));
-            return ID;
+            return int.Parse(structValue.GetValue("Interface", "LastID"));
         }
 
         //====================================================================================
