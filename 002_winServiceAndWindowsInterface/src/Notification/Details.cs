@@ -12,7 +12,7 @@ namespace Notification
 	public class Details : System.Windows.Forms.Form
 	{
 		/// <summary>
-		/// This field is only declared here; nothing shown assigns it or reads it.
+		/// The event shown; FillNotificationData keeps it here.
 		/// </summary>
 		public StructDisplayInfo Info;
 

@@ -18,7 +18,7 @@ namespace winServiceAndWindowsInterface.localhost {
             // is still used as the URL, because only null falls through to the default.
             string urlSetting = System.Configuration.ConfigurationSettings.AppSettings["winServiceAndWindowsInterface.localhost.Service1"];
             if ((urlSetting != null)) {
-                // Appending an empty string turns the setting into a new string reference; the
+                // Appending an empty string gives back the same string reference; the
                 // value does not change.
                 this.Url = urlSetting + "";
             }
