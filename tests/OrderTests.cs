@@ -7,7 +7,7 @@ using Xunit;
 using service::Server1WindowsSevice;
 
 /// <summary>
-/// S2, S3, S4: orders written into the send folder reach the branch stand-in, are retried while
+/// Orders written into the send folder reach the branch stand-in, are retried while
 /// it is down, and go to the fax folder when it stays down.
 /// </summary>
 public class OrderTests

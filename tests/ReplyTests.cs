@@ -3,7 +3,7 @@ using System.IO;
 using Xunit;
 
 /// <summary>
-/// S5: branch replies written into the receive folder reach the database through the service's
+/// Branch replies written into the receive folder reach the database through the service's
 /// receive watcher.
 /// </summary>
 public class ReplyTests

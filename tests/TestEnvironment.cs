@@ -72,7 +72,7 @@ static class TestEnvironment
 	}
 
 	/// <summary>
-	/// The service as S1 builds it, on the test inf.ini.
+	/// The service as its host builds it, on the test inf.ini.
 	/// </summary>
 	public static Server1WindowsService Service
 	{

@@ -24,8 +24,8 @@ public class ExitLast : ITestCaseOrderer
 }
 
 /// <summary>
-/// The tray program, started as its Main starts it (T1, T5, T6, T7, T9, T10; the windows are in
-/// TrayWindowTests.cs).
+/// The tray program, started as its Main starts it: its icon and menu, the service control, the
+/// checker, the file notifications and popups, Exit (the windows are in TrayWindowTests.cs).
 /// </summary>
 [TestCaseOrderer("ExitLast", "Tests")]
 public partial class TrayTests

@@ -6,8 +6,8 @@ using winServiceAndWindowsInterface;
 using Xunit;
 
 /// <summary>
-/// The windows of the tray menu: Monitor (T2), Configuration (T3), View Log Files (T4) and
-/// ShowAllNotifications (T8).
+/// The windows of the tray menu: Monitor, Configuration, View Log Files and
+/// ShowAllNotifications.
 /// </summary>
 public partial class TrayTests
 {
