@@ -226,7 +226,7 @@ namespace Server1WindowsSevice
 		{
 			utilitiesFunctions.addtoLog("sendXML File Name =" + xmlFileName + DateTime.Now.ToString());
 			string path = structConfig.XmlSendFolder + "\\" + xmlFileName;
-			XmlDocument secondDoc = new XmlDocument();
+			XmlDocument orderDoc = new XmlDocument();
 			FileInfo fi = new FileInfo(path);
 			string customerType = "";
 			string orderType = "";
@@ -255,26 +255,26 @@ namespace Server1WindowsSevice
 					try
 					{
 						utilitiesFunctions.addtoLog("read xml on " + DateTime.Now.ToString());
-						secondDoc.Load(path);
+						orderDoc.Load(path);
 						// only for testing 
-						secondDoc.Load(path);
-						XmlNode node = secondDoc.SelectSingleNode("//receivedOrder/customerInfo");
+						orderDoc.Load(path);
+						XmlNode node = orderDoc.SelectSingleNode("//receivedOrder/customerInfo");
 						custInfo = node.InnerText;
-						node = secondDoc.SelectSingleNode("//receivedOrder/customerType");
+						node = orderDoc.SelectSingleNode("//receivedOrder/customerType");
 						customerType = node.InnerText;
-						node = secondDoc.SelectSingleNode("//receivedOrder/orderType");
+						node = orderDoc.SelectSingleNode("//receivedOrder/orderType");
 						orderType = node.InnerText;
-						node = secondDoc.SelectSingleNode("//receivedOrder/incomingDate");
+						node = orderDoc.SelectSingleNode("//receivedOrder/incomingDate");
 						incomingDate = node.InnerText;
-						node = secondDoc.SelectSingleNode("//receivedOrder/incomingTime");
+						node = orderDoc.SelectSingleNode("//receivedOrder/incomingTime");
 						incomingTime = node.InnerText;
-						node = secondDoc.SelectSingleNode("//receivedOrder/orderInfo");
+						node = orderDoc.SelectSingleNode("//receivedOrder/orderInfo");
 						orderInfo = node.InnerText;
-						node = secondDoc.SelectSingleNode("//receivedOrder/sqlOrderId");
+						node = orderDoc.SelectSingleNode("//receivedOrder/sqlOrderId");
 						orderID = Int32.Parse(node.InnerText);
-						node = secondDoc.SelectSingleNode("//receivedOrder/billNo");
+						node = orderDoc.SelectSingleNode("//receivedOrder/billNo");
 						billNo = Int32.Parse(node.InnerText);
-						node = secondDoc.SelectSingleNode("//receivedOrder/branchIp");
+						node = orderDoc.SelectSingleNode("//receivedOrder/branchIp");
 						BranchIp = node.InnerText;
 						utilitiesFunctions.addtoLog("end xml read " + DateTime.Now);
 						utilitiesFunctions.addtoLog("send XML to web service " + DateTime.Now + " sending to service");
